@@ -51,7 +51,7 @@ public class TrackInformationPanel : MonoBehaviour {
 
 			// Best laps are indexed with 3 per page, which matches the unlock index only when a
 			// page holds three buttons.
-			highScore = GameManager.TimeValueToDisplay(GameManager.Instance.PlayerInfo.BestLap[i + (index * 3)]);
+			highScore = GameManager.TimeValueToDisplay((float)GameManager.Instance.PlayerInfo.BestLap[i + (index * 3)]);
 			// The "9:59" display stands for no recorded lap and is shown as dashes.
 			highScore = highScore == "9:59" ? "--:--" : highScore;
 			lblHighScore[i].text = highScore;
