@@ -10,15 +10,23 @@ using UnityEngine;
 public static class Program
 {
 	static int trackOption;
+	static TextWriter screen = Console.Out;
 
 	public static int Main(string[] args)
 	{
 		string prefs = Path.Combine(Directory.GetCurrentDirectory(), "example-prefs");
-		for (int i = 0; i + 1 < args.Length; i++)
+		int seed = 1;
+		bool log = false;
+		for (int i = 0; i < args.Length; i++)
 		{
-			if (args[i] == "--track") trackOption = int.Parse(args[i + 1]);
-			if (args[i] == "--prefs") prefs = Path.GetFullPath(args[i + 1]);
+			if (args[i] == "--track") trackOption = int.Parse(args[++i]);
+			else if (args[i] == "--prefs") prefs = Path.GetFullPath(args[++i]);
+			else if (args[i] == "--seed") seed = int.Parse(args[++i]);
+			else if (args[i] == "--log") log = true;
 		}
+		// The game's own log (Debug.Log) is hidden unless --log; its errors and the web page calls show as "   | ...".
+		Console.SetOut(new GameLog(screen, log));
+		UnityEngine.Random.seed = seed;
 		Directory.CreateDirectory(prefs);
 		Player.PrefsFolder = prefs;
 		Scenes.RegisterAll();
@@ -49,7 +57,7 @@ public static class Program
 		Step("3. Choosing the race");
 		if (!ChooseRace(menu))
 		{
-			return 1;
+			return 0;
 		}
 
 		Step("4. Race build");
@@ -92,6 +100,7 @@ public static class Program
 		PrintResults(post);
 		PrintProgress();
 		Print("prefs saved in", Player.PrefsFolder);
+		Print("errors logged by the game", Player.Errors.Count.ToString());
 		return 0;
 	}
 
@@ -188,7 +197,7 @@ public static class Program
 			if (powerUp && powerUp.GetStatePowerUp() != lastPowerUp)
 			{
 				lastPowerUp = powerUp.GetStatePowerUp();
-				Print(at, "power-up HUD " + lastPowerUp + " " + powerUpSprite.spriteName);
+				Print(at, (lastPowerUp == HUDPowerUP.STATE_POWER_UP.SEARCH ? "power-up box picked up, " : string.Empty) + "power-up HUD " + lastPowerUp + " " + powerUpSprite.spriteName);
 			}
 			if (!used && playerKart && powerUp && powerUp.GetStatePowerUp() == HUDPowerUP.STATE_POWER_UP.FLASHING)
 			{
@@ -217,7 +226,8 @@ public static class Program
 			Print("this race", "best lap " + post.lblTTLapRecordTime.text + ", race " + post.lblTTRaceRecordTime.text);
 			return;
 		}
-		int racers = GameManager.Instance.GetNumberRacerCurrentChampionship();
+		int racers = GameManager.Instance.RacePositions.Length;
+		bool lastRace = post.btnChampionshipNext.GetComponent<ButtonBehavior>().Event == "ChampionshipConclusionClick";
 		Print("race screen", post.lblRaceSubtitle.GetComponent<UILabel>().text);
 		for (int i = 0; i < racers; i++)
 		{
@@ -235,6 +245,10 @@ public static class Program
 		{
 			Print("  " + (i + 1), post.lblTopRacersList[i].text + "  " + post.lblTopScoreList[i].text + " pts");
 		}
+		if (lastRace)
+		{
+			Print("final screen", post.lblFinalSubtitle.GetComponent<UILabel>().text + ", trophy " + post.lblFinalTrophy.GetComponent<UISprite>().spriteName + ", next: cup " + GameManager.Instance.ChampionshipID);
+		}
 	}
 
 	static void PrintProgress()
@@ -243,14 +257,41 @@ public static class Program
 		Print("progress", "racer " + game.RacerID + ", cup " + game.ChampionshipID + ", race " + game.ChampionshipRace + ", last race unlocked " + game.GetLastRaceUnlocked() + ", best lap track 1 " + GameManager.TimeValueToDisplay((float)game.PlayerInfo.BestLap[0]));
 	}
 
-	static void Step(string title)
-	{
-		Console.WriteLine();
-		Console.WriteLine("== " + title + " ==");
-	}
-
 	static void Print(string what, string value)
 	{
-		Console.WriteLine("   " + what + ": " + value);
+		screen.WriteLine("   " + what + ": " + value);
+	}
+
+	static void Step(string title)
+	{
+		screen.WriteLine();
+		screen.WriteLine("== " + title + " ==");
+	}
+
+	/// <summary>The game's console: shows errors and web page calls (first line), everything with --log.</summary>
+	class GameLog : TextWriter
+	{
+		readonly TextWriter screen;
+		readonly bool all;
+
+		public GameLog(TextWriter screen, bool all)
+		{
+			this.screen = screen;
+			this.all = all;
+		}
+
+		public override System.Text.Encoding Encoding { get { return screen.Encoding; } }
+
+		public override void WriteLine(string value)
+		{
+			if (all)
+			{
+				screen.WriteLine("   | " + value);
+			}
+			else if (value != null && (value.StartsWith("Error") || value.StartsWith("ExternalCall")))
+			{
+				screen.WriteLine("   | " + value.Split('\n')[0]);
+			}
+		}
 	}
 }

@@ -66,12 +66,17 @@ public static class Reactions
 		fsm.Fsm.On("HidePauseMenu", () => State = "Race");
 	}
 
-	/// <summary>Camera FSM: the fly-over ends (STOP_CAM_FLY) -> minimap shown and the countdown started; FINISHED_RACE -> after 3 s the race ends (EndGame).</summary>
+	/// <summary>Camera FSM: the opening fly-over ends (STOP_CAM_FLY) -> minimap shown and the countdown started; FINISHED_RACE -> after 3 s the race ends (EndGame).</summary>
 	public static void CameraManager(PlayMakerFSM fsm)
 	{
 		State = "FlyOver";
 		fsm.Fsm.On("STOP_CAM_FLY", () =>
 		{
+			// Only the opening fly-over leads to the countdown; after the finish the key just stops the camera.
+			if (State != "FlyOver")
+			{
+				return;
+			}
 			foreach (HutongGames.PlayMaker.FsmGameObject variable in fsm.FsmVariables.GameObjectVariables)
 			{
 				if (variable.Name == "Minimap" && variable.Value)

@@ -56,6 +56,7 @@ public class NewDriving : MonoBehaviour
 		float steer = Input.GetAxis("Horizontal");
 
 		currentSpeed = Vector3.Dot(rigidbody.velocity, transform.forward);
+		float startSpeed = currentSpeed;
 
 		bool drifting = slideOutTimer <= 0 && throttle < 0 && Mathf.Abs(steer) > 0.5f && currentSpeed > driftMinSpeed;
 		if(drifting)
@@ -115,10 +116,10 @@ public class NewDriving : MonoBehaviour
 			cap = Mathf.Min(cap, maxSpeed * stickSpeedRatio);
 		}
 
-		// Above the cap the kart brakes down to it rather than stopping dead.
+		// Speed gained this step stops at the cap; a kart already above it brakes down to it.
 		if(currentSpeed > cap)
 		{
-			currentSpeed = Mathf.Max(cap, currentSpeed - braking * dt);
+			currentSpeed = Mathf.Max(cap, Mathf.Min(currentSpeed, startSpeed - braking * dt));
 		}
 		currentSpeed = Mathf.Max(currentSpeed, -reverseSpeed);
 

@@ -154,11 +154,12 @@ namespace UnityEngine
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
-			return new Quaternion(
+			// Normalised so that rotations composed frame after frame keep unit length.
+			return Normalize(new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
 				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z));
 		}
 		public static Vector3 operator *(Quaternion q, Vector3 v)
 		{
