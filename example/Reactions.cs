@@ -49,11 +49,13 @@ public static class Reactions
 			((MainMenu)UnityEngine.Object.FindObjectOfType(typeof(MainMenu))).LoadLevel();
 			State = "Loading";
 		});
+		fsm.Fsm.On("StoryNextClick", () => ((StoryIntroManager)UnityEngine.Object.FindObjectOfType(typeof(StoryIntroManager))).StoryPart2());
 		// First start: the FSM plays the story, then marks it seen.
 		After(0.1f, () =>
 		{
 			if (Scenes.FsmIntVariable(fsm, "FirstPlay").Value == 0)
 			{
+				((StoryIntroManager)UnityEngine.Object.FindObjectOfType(typeof(StoryIntroManager))).messageToShow.StartAnimation();
 				((MainMenu)UnityEngine.Object.FindObjectOfType(typeof(MainMenu))).ShowStoryFirstTime();
 			}
 		});
@@ -66,10 +68,12 @@ public static class Reactions
 		fsm.Fsm.On("HidePauseMenu", () => State = "Race");
 	}
 
-	/// <summary>Camera FSM: the opening fly-over ends (STOP_CAM_FLY) -> minimap shown and the countdown started; FINISHED_RACE -> after 3 s the race ends (EndGame).</summary>
+	/// <summary>Camera FSM: the fly-over shows the track title; it ends (STOP_CAM_FLY) -> minimap shown and the countdown started; FINISHED_RACE -> after 3 s the race ends (EndGame).</summary>
 	public static void CameraManager(PlayMakerFSM fsm)
 	{
 		State = "FlyOver";
+		CheckRaceMode mode = GameObject.Find("RaceHUD").GetComponent<CheckRaceMode>();
+		mode.EnableTitleAnim();
 		fsm.Fsm.On("STOP_CAM_FLY", () =>
 		{
 			// Only the opening fly-over leads to the countdown; after the finish the key just stops the camera.
@@ -85,6 +89,8 @@ public static class Reactions
 				}
 			}
 			new GameObject("__startGame").AddComponent<StartGame>();
+			// Once StartRace has shown the HUD, the HUD root is switched on again so that its mode is set.
+			After(0.05f, () => { mode.gameObject.active = false; mode.gameObject.active = true; });
 			State = "Race";
 		});
 		fsm.Fsm.On("FINISHED_RACE", () =>

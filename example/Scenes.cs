@@ -385,8 +385,11 @@ public static class Scenes
 		RacerSelection(menuRoot);
 		ChampionshipSelection(menuRoot);
 		TrackButtons(menuRoot);
+		Options(menuRoot);
+		StoryIntroManager story = Story(menuRoot);
 		Reactions.MainMenu(fsm);
 		Show(menuRoot);
+		story.buttonNext.gameObject.SetActiveRecursively(false);
 	}
 
 	/// <summary>"03-RacerSelect": RacerSelectionManager, 11 racer panels (RacerID 1..11) each with a select button, and the two arrows.</summary>
@@ -477,6 +480,58 @@ public static class Scenes
 			confirmation.FSMEvent = "TrackSelectedClick";
 		}
 		return root;
+	}
+
+	/// <summary>"06-Options": MenuOptions and OptionPanel, three quality checkboxes (low, medium, high), the fullscreen button and five music and five effects volume sprites.</summary>
+	public static MenuOptions Options(GameObject parent)
+	{
+		GameObject root = Node("06-Options", parent);
+		OptionPanel panel = root.AddComponent<OptionPanel>();
+		MenuOptions options = root.AddComponent<MenuOptions>();
+		options.QualityCheckBox = new UICheckbox[3];
+		string[] levels = { "QualityLow", "QualityMedium", "QualityHigh" };
+		for (int i = 0; i < levels.Length; i++)
+		{
+			options.QualityCheckBox[i] = Node("ckb_" + levels[i], root).AddComponent<UICheckbox>();
+			options.QualityCheckBox[i].eventReceiver = root;
+			options.QualityCheckBox[i].functionName = levels[i];
+		}
+		options.buttonFullscreenOn = Button("Btn Fullscreen", root, null);
+		options.buttonFullscreenOn.AddComponent<UIImageButton>().target = options.buttonFullscreenOn.transform.FindChild("Background").GetComponent<UISprite>();
+		options.fullscreenCheckedSprite = "SR_BTN_Checked";
+		options.fullscreenUncheckedSprite = "SR_BTN_Unchecked";
+		panel.musicSprites = VolumeBar("spr_Music", root, panel, true);
+		panel.sfxSprites = VolumeBar("spr_Sfx", root, panel, false);
+		return options;
+	}
+
+	/// <summary>Five volume sprites; holding the mouse over one (MouseOver) sets the music or effects volume.</summary>
+	static UIFilledSprite[] VolumeBar(string name, GameObject parent, OptionPanel panel, bool music)
+	{
+		UIFilledSprite[] bar = new UIFilledSprite[5];
+		for (int i = 0; i < bar.Length; i++)
+		{
+			bar[i] = Sprite<UIFilledSprite>(name + i, parent, "SR_MusicFill");
+			MouseOver over = bar[i].gameObject.AddComponent<MouseOver>();
+			over.optionPanel = panel;
+			over.isUsedForMusicSound = music;
+			over.isUsedFprSFXSound = !music;
+		}
+		return bar;
+	}
+
+	/// <summary>"07-Story": the intro text typed out by UILabelTextAnimator (its own text is the fallback) and StoryIntroManager with the Next button (hidden until the text ends).</summary>
+	public static StoryIntroManager Story(GameObject parent)
+	{
+		GameObject root = Node("07-Story", parent);
+		StoryIntroManager story = root.AddComponent<StoryIntroManager>();
+		story.story = Label("lbl_Story", root, "Welcome to the Grand Prix!");
+		story.messageToShow = story.story.gameObject.AddComponent<UILabelTextAnimator>();
+		story.messageToShow.LoadIntroText = true;
+		story.messageToShow.ResourceKey = Language.StoryText.STORY_INTRO1;
+		story.messageToShow.independant = true;
+		story.buttonNext = Button("Btn StoryNext", root, "StoryNextClick", Language.LanguageText.Menu_Next).GetComponent<ButtonBehavior>();
+		return story;
 	}
 
 	#endregion

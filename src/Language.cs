@@ -170,6 +170,7 @@ public class Language : MonoBehaviour
         tryAgain,
         btnChangeRacer,
         lblSweetness,
+        txtChampionshipName4,
     }
 
     public enum StoryText
@@ -193,7 +194,7 @@ public class Language : MonoBehaviour
     public static string[] inputs;
 
     public static int nbrInputText = 5;
-    public static int nbrText = 115;		// Size of array : Must have the highest number in enum + 1
+    public static int nbrText = 116;		// Size of array : Must have the highest number in enum + 1
     public static int nbrStoryText = 1;
     public static int nbrAchievement = 36;
 

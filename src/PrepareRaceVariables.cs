@@ -32,8 +32,8 @@ public class PrepareRaceVariables : MonoBehaviour {
 		
 		string modeDescription;
 		if (GetFSMIntValue(ModeIDGlobalName) == 1) {
-			// Enum.Parse throws if no "txtChampionshipName<id>" member exists, so an unexpected ID
-			// fails here before the fallback names are reached.
+			// Enum.Parse throws if no "txtChampionshipName<id>" member exists, so an ID past the four
+			// cups fails here before the fallback names are reached.
 			modeDescription = Language.Get((Language.LanguageText)Enum.Parse (typeof(Language.LanguageText), "txtChampionshipName" + GetFSMIntValue(ChampionshipIDGlobalName).ToString()));
 
 			// English fallbacks cover IDs 1 to 4 only; any other ID with an empty translation

@@ -12,7 +12,7 @@ public sealed class ScoreManager
 	/// </summary>
 	private int[] _points = new int[]{15,12,10,7,3};
 	
-    private int _racesPerChampionship = 4;
+    private int _racesPerChampionship = 3;
 	
     /// <summary>
     /// A player at or above position 3 gets cheer 1, 4 to 5 cheer 2, lower cheer 3.
@@ -188,8 +188,8 @@ public sealed class ScoreManager
         string championshipNameDisplay = championshipName;
         _lblChampionshipName.GetComponent<UILabel>().text = championshipNameDisplay;
 
-        // Tracks are numbered in blocks of four per championship: championship 2, race 3 gives
-        // track 7.
+        // Tracks are numbered in blocks of three per championship: championship 2, race 3 gives
+        // track 6.
         int trackID = (_championshipID - 1) * _racesPerChampionship + _championshipRace;
 
         //get the language

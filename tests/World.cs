@@ -16,13 +16,30 @@ public abstract class World : IDisposable
 
 	protected World()
 	{
-		Player.Reset();
-		Reactions.State = string.Empty;
-		UnityEngine.Random.seed = 1;
 		Prefs = Path.Combine(Path.GetTempPath(), "kart-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Prefs);
+		NewStart();
+		UnityEngine.Random.seed = 1;
+	}
+
+	/// <summary>A new start of the game on this test's prefs folder: the engine world and the game's static state start over.</summary>
+	void NewStart()
+	{
+		Player.Reset();
+		GameManager.canSendMessage = true;
+		GameManager.otherArg1 = null;
+		Language.isReady = false;
+		typeof(Language).GetField("readyCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+		Reactions.State = string.Empty;
 		Player.PrefsFolder = Prefs;
 		Scenes.RegisterAll();
+	}
+
+	/// <summary>Quits and starts the game again on the same saved progress, up to the main menu.</summary>
+	protected void Restart()
+	{
+		NewStart();
+		BootToMainMenu();
 	}
 
 	public void Dispose()
