@@ -78,8 +78,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { FrameLoop.invokes.RemoveAll(i => ReferenceEquals(i.target, this)); }
 		public void CancelInvoke(string methodName) { FrameLoop.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.methodName == methodName); }
-		public bool IsInvoking() { return FrameLoop.invokes.Exists(i => ReferenceEquals(i.target, this)); }
-		public bool IsInvoking(string methodName) { return FrameLoop.invokes.Exists(i => ReferenceEquals(i.target, this) && i.methodName == methodName); }
 
 		/// <summary>Runs the routine to its first yield now, then resumes it each frame once what it yielded is over.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -95,13 +93,7 @@ namespace UnityEngine
 			FrameLoop.Advance(coroutine);
 			return coroutine;
 		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine coroutine in FrameLoop.coroutines)
-				if (ReferenceEquals(coroutine.owner, this)) coroutine.done = true;
-		}
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -48,7 +48,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
 
 		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		/// <summary>A value the host set, else Horizontal/Vertical from the arrow (and WASD) keys, Fire1 from mouse 0 or left Ctrl.</summary>
 		public static float GetAxis(string axisName)
@@ -63,7 +62,6 @@ namespace UnityEngine
 			}
 			throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
 		static float Pair(KeyCode first, KeyCode second) { return held.Contains(first) || held.Contains(second) ? 1f : 0f; }
 	}

@@ -103,11 +103,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
 		public static void DeleteAll()
 		{
 			Values.Clear();

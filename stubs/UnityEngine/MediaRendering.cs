@@ -41,7 +41,6 @@ namespace UnityEngine
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
 		public Color GetColor(string propertyName) { Color color; return colors.TryGetValue(propertyName, out color) ? color : Color.clear; }
@@ -118,7 +117,6 @@ namespace UnityEngine
 	{
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public float fieldOfView = 60f;
-		public float depth;
 
 		// The first enabled camera of an active object tagged "MainCamera".
 		public static Camera main

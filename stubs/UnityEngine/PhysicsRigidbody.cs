@@ -17,30 +17,11 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
-
 		// Forces are turned into a velocity change over one fixed step at once.
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (!isKinematic)
 				velocity = velocity + VelocityChange(force, mode);
-		}
-
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			AddForce(transform.TransformDirection(force), mode);
-		}
-
-		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			if (!isKinematic)
-				angularVelocity = angularVelocity + VelocityChange(torque, mode);
-		}
-
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-		{
-			AddTorque(transform.TransformDirection(torque), mode);
 		}
 
 		// Pushes away from the explosion, whose centre is lowered by upwardsModifier (which lifts the body);
