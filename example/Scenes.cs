@@ -588,8 +588,10 @@ public static class Scenes
 		cars.localAICars = new GameObject[count];
 		for (int i = 0; i < count; i++)
 		{
+			// Opponents keep pace with the player; the copy driven past the finish line does not.
 			cars.localAICars[i] = Prefab(Kart((CarInstanceManager.RACER)(i + 1), false, null));
-			cars.localPlayerCars[i] = Prefab(Kart((CarInstanceManager.RACER)(i + 1), true, cars.localAICars[i]));
+			cars.localAICars[i].AddComponent<RubberBanding>();
+			cars.localPlayerCars[i] = Prefab(Kart((CarInstanceManager.RACER)(i + 1), true, Prefab(Kart((CarInstanceManager.RACER)(i + 1), false, null))));
 		}
 		Show(carInstance);
 		GameObject data = RaceCreatorDataObject(carInstance);

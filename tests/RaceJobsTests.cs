@@ -282,7 +282,6 @@ public class RaceJobsTests : World
 		RaceUnderWay();
 		GameObject ai = GameObject.Find("TheSwizz-AI");
 		AIDriverController brain = ai.GetComponent<AIDriverController>();
-		ai.AddComponent<RubberBanding>();
 		RacerData player = PlayerKart.GetComponent<Racer>().RacerInfo, rival = ai.GetComponent<Racer>().RacerInfo;
 		Player.RunFor(1f);
 		player.currentLap = 3;
