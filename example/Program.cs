@@ -73,6 +73,7 @@ public static class Program
 		}
 		Print("gates", GameObject.FindGameObjectsWithTag("Gate").Length + " tagged Gate, laps " + GameManager.Instance.NbLaps + ", player starts " + GameManager.Instance.PlayerPosition);
 		Print("camera follows", GameObject.Find("Cam Racer").GetComponent<SmoothFollowC>().target.name);
+		Print("track title", GameObject.Find("spr_RaceTitle").GetComponent<UISprite>().spriteName);
 
 		Step("5. Ready, Set, Go");
 		Hands.Tap(GameManager.stopCamFlyingKey);
@@ -89,7 +90,7 @@ public static class Program
 			}
 			Player.Step();
 		}
-		Print("HUD", GameObject.Find("Driver_lap").GetComponent<UILabel>().text + ", position sprite " + GameObject.Find("Driver_position").GetComponent<UISprite>().spriteName + ", racer " + GameObject.Find("Driver_name").GetComponent<UISprite>().spriteName);
+		Print("HUD", GameObject.Find("Driver_lap").GetComponent<UILabel>().text + ", position sprite " + GameObject.Find("Driver_position").GetComponent<UISprite>().spriteName + ", racer " + GameObject.Find("Driver_name").GetComponent<UISprite>().spriteName + ", minimap " + GameObject.Find("spr_Minimap").GetComponent<UISprite>().spriteName + ", power-up slot " + (GameObject.FindWithTag("HUD-PowerUp") ? "shown" : "hidden"));
 
 		Step("6. The race");
 		DriveRace(playerKart);
@@ -156,10 +157,12 @@ public static class Program
 		UILabel lap = GameObject.Find("Driver_lap").GetComponent<UILabel>();
 		UILabel time = GameObject.Find("Driver_time").GetComponent<UILabel>();
 		UISprite position = GameObject.Find("Driver_position").GetComponent<UISprite>();
-		HUDPowerUP powerUp = GameObject.FindWithTag("HUD-PowerUp").GetComponent<HUDPowerUP>();
-		UISprite powerUpSprite = GameObject.FindWithTag("PowerUps").GetComponent<UISprite>();
+		// A time trial hides the power-up slot.
+		GameObject powerUpSlot = GameObject.FindWithTag("HUD-PowerUp");
+		HUDPowerUP powerUp = powerUpSlot ? powerUpSlot.GetComponent<HUDPowerUP>() : null;
+		UISprite powerUpSprite = powerUp ? GameObject.FindWithTag("PowerUps").GetComponent<UISprite>() : null;
 		string lastLap = lap.text, lastPosition = position.spriteName;
-		HUDPowerUP.STATE_POWER_UP lastPowerUp = powerUp.GetStatePowerUp();
+		HUDPowerUP.STATE_POWER_UP lastPowerUp = powerUp ? powerUp.GetStatePowerUp() : HUDPowerUP.STATE_POWER_UP.EMPTY;
 		int lapsRecorded = 0;
 		bool used = false, finished = false;
 		float end = Time.time + 300f;

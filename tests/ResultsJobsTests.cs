@@ -153,6 +153,9 @@ public class ResultsJobsTests : World
 		Assert.Empty(GameObject.FindGameObjectsWithTag("AI-Racer"));
 		Assert.Null(GameObject.Find("PowerUpBox1"));
 		CountdownToGo();
+		Player.Step(5);
+		Assert.Null(GameObject.FindWithTag("HUD-PowerUp"));
+		Assert.Equal("SR_Race1", GameObject.Find("spr_Minimap").GetComponent<UISprite>().spriteName);
 		RaceToResults();
 		PostRaceManager post = Post;
 		ArrayList laps = GameManager.Instance.LapTimes;
