@@ -702,7 +702,7 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A kart prefab named after the racer ("Minty", AI: "Minty-AI"), tag PlayerCar or AI-Racer,
+	/// A kart prefab on layer 3 named after the racer ("Minty", AI: "Minty-AI"), tag PlayerCar or AI-Racer,
 	/// with a Rigidbody, Colliders/front (player) or Colliders/ColliderBottom (AI), a "Cart" child,
 	/// Racer and HasPowerUp; the player drives with NewDriving (FreezeCar, StuckCar, SwitchCar to
 	/// the driven copy), the AI with AIDriverController/Motor/RespawnController (FreezeAI).
@@ -732,6 +732,11 @@ public static class Scenes
 			kart.AddComponent<AIDriverMotor>();
 			kart.AddComponent<AIRespawnController>();
 			kart.AddComponent<FreezeAI>();
+		}
+		// Layer 3 holds the karts: the game's rays (mask -9) pass through them.
+		foreach (Transform part in kart.GetComponentsInChildren<Transform>(true))
+		{
+			part.gameObject.layer = 3;
 		}
 		return kart;
 	}

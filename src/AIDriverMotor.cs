@@ -19,7 +19,8 @@ public class AIDriverMotor : MonoBehaviour
 	public float stickSpeedRatio = 0.3f;
 	public float stickDuration = 2f;
 	public float slideOutDuration = 1f;
-	public float slideOutTurnSpeed = 540f;
+	// Degrees a second; times slideOutDuration it is whole turns, so the kart ends facing the way it started.
+	public float slideOutTurnSpeed = 720f;
 
 	private AIDriverController controller;
 	private int boostFrames = 0;
@@ -43,7 +44,8 @@ public class AIDriverMotor : MonoBehaviour
 		{
 			boostFrames--;
 			target = controller.GetTargetSpeed() * boostSpeedRatio;
-			speed += boostAcceleration * dt;
+			// Speed gained under the boost stops at its cap.
+			speed = Mathf.Max(speed, Mathf.Min(target, speed + boostAcceleration * dt));
 		}
 		if(stickTimer > 0)
 		{
@@ -53,10 +55,10 @@ public class AIDriverMotor : MonoBehaviour
 
 		if(slideOutTimer > 0)
 		{
-			// Spinning out: the kart loses speed and turns round.
+			// Spinning out: the kart loses speed and turns round; the last step only turns for the time left.
+			transform.Rotate(0, slideOutTurnSpeed * Mathf.Min(dt, slideOutTimer), 0);
 			slideOutTimer -= dt;
 			speed = Mathf.MoveTowards(speed, 0, braking * dt);
-			transform.Rotate(0, slideOutTurnSpeed * dt, 0);
 		}
 		else
 		{

@@ -21,7 +21,7 @@ public class CarInstanceManager : MonoBehaviour
 	public const string NameOfPrefabJubileena 	= "Jubileena";
 	public const string NameOfPrefabMinty 		= "Minty";
 	public const string NameOfPrefabSnowanna 	= "Snowanna";
-	public const string NameOfPrefabCandlehead 	= "Candlehead" ;
+	public const string NameOfPrefabCandlehead 	= "CandleHead" ;
 	public const string NameOfPrefabCrumbelina 	= "Crumblelina";
 	public const string NameOfPrefabKingCandy 	= "KingCandy";
 
@@ -165,8 +165,7 @@ public class CarInstanceManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Matches against enum names, not prefab constants, so "CandleHead" matches but "Candlehead"
-	/// does not. Returns 0 when nothing matches.
+	/// Matches against the enum names, which the prefab names share. Returns 0 when nothing matches.
 	/// </summary>
 	public static int GetRacerIDByName(string Name)
 	{

@@ -16,7 +16,7 @@ public class LabelScoreDisplay : MonoBehaviour
 		
 		private bool Active;
 		private float StartTime;
-		private int AnimationStep;
+		private float AnimationStep;
 		private int currentDisplayedScore;
 		
 	#endregion
@@ -38,7 +38,7 @@ public class LabelScoreDisplay : MonoBehaviour
 			{
 				// Step is points per second, so the count reaches the value in about
 				// AnimationLength seconds: 500 over 2 gives 250.
-				AnimationStep = Convert.ToInt32(this.ValueToDisplay / AnimationLength);
+				AnimationStep = this.ValueToDisplay / AnimationLength;
 			}
 			else
 			{
@@ -58,9 +58,8 @@ public class LabelScoreDisplay : MonoBehaviour
 		{
 			if(Active && (Time.time > StartTime + StartDelay))
 			{
-				// The per-frame increment is rounded, so a small step at a high frame rate rounds
-				// to 0 and the count never rises.
-				this.currentDisplayedScore = this.currentDisplayedScore + Convert.ToInt32(this.AnimationStep * Time.deltaTime);
+				// The count follows the time since the delay ended, so a small step still rises.
+				this.currentDisplayedScore = Convert.ToInt32(this.AnimationStep * (Time.time - StartTime - StartDelay));
 				
 				this.GetComponent<UILabel>().text = Prefix + this.currentDisplayedScore.ToString() + Suffix;
 				

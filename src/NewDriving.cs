@@ -39,7 +39,8 @@ public class NewDriving : MonoBehaviour
 	public float stickDuration = 2f;
 
 	public float slideOutDuration = 1f;
-	public float slideOutTurnSpeed = 540f;
+	// Degrees a second; times slideOutDuration it is whole turns, so the kart ends facing the way it started.
+	public float slideOutTurnSpeed = 720f;
 
 	// Ground is looked for down to this far below the kart's origin; layer 3 (the karts) is not hit.
 	public float groundDistance = 1.5f;
@@ -83,11 +84,11 @@ public class NewDriving : MonoBehaviour
 
 		if(slideOutTimer > 0)
 		{
-			// Spinning out: no control, the kart loses speed and turns round.
+			// Spinning out: no control, the kart loses speed and turns round; the last step only turns for the time left.
+			Turn(slideOutTurnSpeed * Mathf.Min(dt, slideOutTimer));
 			slideOutTimer -= dt;
 			currentSpeed = Mathf.MoveTowards(currentSpeed, 0, braking * dt);
 			steer = 0;
-			Turn(slideOutTurnSpeed * dt);
 		}
 		else if(throttle > 0)
 		{

@@ -360,7 +360,7 @@ public class EffectsJobsTests : World
 		GameObject named = Scenes.Prefab(Scenes.Node("Named"));
 		Player.RegisterAssetBundle("file:///bundles/scenery.unity3d", new AssetBundle(main, named));
 		List<GameObject> karts = new List<GameObject>();
-		foreach (string racer in new[] { "Taffyta", "TheSwizz", "Rancis", "Rumple", "Adorabeezle", "Jubileena", "Minty", "Snowanna", "Candlehead", "Crumblelina", "KingCandy" })
+		foreach (string racer in new[] { "Taffyta", "TheSwizz", "Rancis", "Rumple", "Adorabeezle", "Jubileena", "Minty", "Snowanna", "CandleHead", "Crumblelina", "KingCandy" })
 		{
 			karts.Add(Scenes.Prefab(Scenes.Node(racer)));
 			karts.Add(Scenes.Prefab(Scenes.Node(racer + "-AI")));
@@ -389,6 +389,7 @@ public class EffectsJobsTests : World
 		Assert.True(manager.GetReady());
 		GameObject minty = manager.GetNewInstanceCar(CarInstanceManager.RACER.Minty, CarInstanceManager.RACER_TYPE.AI);
 		Assert.Equal("Minty-AI", minty.name);
+		Assert.Equal(9, CarInstanceManager.GetRacerIDByName(manager.GetNewInstanceCar(CarInstanceManager.RACER.CandleHead, CarInstanceManager.RACER_TYPE.AI).name));
 		Assert.NotSame(karts[13], minty);
 		Assert.Same(karts[12], manager.GetCarGameObject(CarInstanceManager.RACER.Minty, CarInstanceManager.RACER_TYPE.PLAYER));
 	}

@@ -186,6 +186,8 @@ public class MenuJobsTests : World
 		Assert.Equal(new[] { 0.5f, 0.8f }, new[] { SoundManager.Instance.GetMusicVolume(), SoundManager.Instance.GetSFXVolume() });
 		Assert.Equal(new[] { "0", "0.5", "0.8", "True" }, new[] { "quality", "music", "sfx", "fullscreen" }.Select(PlayerPrefs.GetString));
 		Player.MouseUp(0);
+		Restart();
+		Assert.Equal(new[] { true, false, false }, Find<MenuOptions>().QualityCheckBox.Select(box => box.isChecked));
 	}
 
 	[Fact]

@@ -125,7 +125,7 @@ public class PowerUpJobsTests : World
 		Assert.Equal(-2f, GameObject.Find(order[position - 2].Identity).GetComponent<AIRespawnController>().lastTimeToReachNextWP);
 		Assert.Equal(-2f, GameObject.Find(order[0].Identity).GetComponent<AIRespawnController>().lastTimeToReachNextWP);
 		Assert.True(Player.RunUntil(() => kart.rigidbody.constraints == RigidbodyConstraints.None, 3f));
-		// A slick lands behind on the road, grows, and spins the kart backing onto it.
+		// A slick lands behind on the road, grows, and spins the kart backing onto it round to its heading.
 		GameObject slick = Use(kart, "SlipperyAttack");
 		Player.Step(30);
 		Assert.Equal(0f, slick.transform.position.y, 2);
@@ -133,10 +133,11 @@ public class PowerUpJobsTests : World
 		Quaternion heading = kart.transform.rotation;
 		Player.SetAxis("Vertical", -1);
 		Assert.True(Player.RunUntil(() => !slick, 3f));
-		Player.RunFor(0.5f);
+		Player.RunFor(0.3f);
 		Assert.True(Quaternion.Angle(heading, kart.transform.rotation) > 90f);
 		Assert.Equal(0f, driving.currentSpeed, 1);
-		Player.RunFor(1f);
+		Player.RunFor(0.7f);
+		Assert.InRange(Quaternion.Angle(heading, kart.transform.rotation), 0f, 1f);
 		// A sticky trap holds the kart under 30% of its top speed for two seconds.
 		GameObject sticky = Use(kart, "StickyAttack");
 		Assert.True(Player.RunUntil(() => driving.IsSticking, 3f));

@@ -216,6 +216,13 @@ public class RaceJobsTests : World
 		Assert.NotNull(kart.GetComponent<LevelCar>());
 		Player.RunFor(1.1f);
 		Assert.Null(kart.GetComponent<LevelCar>());
+		// A barrier bounces a kart on the ground, not one in the air.
+		kart.transform.position = new Vector3(0, 20.5f, 60);
+		kart.transform.rotation = Quaternion.Euler(0, 60, 0);
+		Zone<BounceCarTrigger>(kart);
+		Player.Step();
+		Assert.Equal(60f, kart.transform.eulerAngles.y, 1);
+		kart.transform.position = new Vector3(0, 0.5f, 60);
 		kart.transform.rotation = Quaternion.Euler(0, 90, 0);
 		kart.rigidbody.velocity = kart.transform.forward * driving.currentSpeed;
 		float speed = driving.currentSpeed;
@@ -298,6 +305,11 @@ public class RaceJobsTests : World
 		rival.currentLap = 2;
 		Player.Step(3);
 		Assert.Equal(AIDriverController.SPEED_STATE.NORMAL, brain.GetSpeedState());
+		// A boost raises the AI's speed to half again its target, no further.
+		ai.GetComponent<AIDriverMotor>().AddBoostModifier(100);
+		float top = 0f;
+		Player.RunUntil(() => { top = Mathf.Max(top, brain.m_currentSpeed); return false; }, 2f);
+		Assert.Equal(150f, top, 1);
 
 		Assert.False(brain.useObstacleAvoidance);
 		Zone<SwitchDriveModeTrigger>(ai);

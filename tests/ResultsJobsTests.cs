@@ -198,17 +198,17 @@ public class ResultsJobsTests : World
 		Assert.Equal("01:05\n00:59\n", Text(score.lblLapTimes));
 
 		LabelScoreDisplay count = Scenes.Label("Count", screen).gameObject.AddComponent<LabelScoreDisplay>();
-		count.ValueToDisplay = 500;
-		count.AnimationLength = 2f;
+		count.ValueToDisplay = 15;
+		count.AnimationLength = 1f;
 		count.Prefix = "+";
 		Scenes.Show(screen);
 		Player.Step();
 		count.StartAnimation();
 		Assert.Equal(string.Empty, Text(count.gameObject));
-		Player.RunFor(1f);
-		Assert.Equal("+250", Text(count.gameObject));
-		Player.RunFor(1.1f);
-		Assert.Equal("+500", Text(count.gameObject));
+		Player.RunFor(0.6f);
+		Assert.Equal("+9", Text(count.gameObject));
+		Player.RunFor(0.5f);
+		Assert.Equal("+15", Text(count.gameObject));
 		Assert.Empty(Player.Errors);
 	}
 }

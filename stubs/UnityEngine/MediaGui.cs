@@ -1,6 +1,7 @@
 // Stand-in for Unity's GUI, GUIStyle, Gizmos, Screen and QualitySettings (headless; see README).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -56,17 +57,19 @@ namespace UnityEngine
 		}
 	}
 
+	// The player keeps its quality level between runs: here in QualityLevel.txt beside the PlayerPrefs file (level 3 until set).
 	public static class QualitySettings
 	{
-		private static int level = 3;
+		private static string FilePath { get { return Path.Combine(PlayerPrefs.Folder, "QualityLevel.txt"); } }
 
 		public static string[] names { get { return new string[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
 
-		public static int GetQualityLevel() { return level; }
+		public static int GetQualityLevel() { return File.Exists(FilePath) ? int.Parse(File.ReadAllText(FilePath)) : 3; }
 
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
 		{
-			level = Math.Clamp(index, 0, names.Length - 1);
+			Directory.CreateDirectory(PlayerPrefs.Folder);
+			File.WriteAllText(FilePath, Math.Clamp(index, 0, names.Length - 1).ToString());
 		}
 	}
 }
