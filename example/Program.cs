@@ -130,7 +130,25 @@ public static class Program
 		Print("racer chosen", GameManager.Instance.RacerID + " " + GameManager.GetRacerName(GameManager.Instance.RacerID) + ", FSM " + Reactions.State);
 		if (trackOption != 0)
 		{
-			Hands.Click("Btn Track" + trackOption);
+			TrackSelectionManager pages = (TrackSelectionManager)UnityEngine.Object.FindObjectOfType(typeof(TrackSelectionManager));
+			foreach (TrackInformationPanel page in pages.TrackInformationPanels)
+			{
+				string laps = string.Join(" ", Array.ConvertAll(page.lblHighScore, label => label.enabled ? label.text : "(hidden)"));
+				Print("page " + (page.index + 1), "tracks " + string.Join(" ", Array.ConvertAll(page.tracksButton, button => button.active && button.GetComponent<BoxCollider>().enabled ? "open" : "locked")) + ", best laps " + laps);
+			}
+			// The page of the track is brought to the front with the next arrow.
+			TrackInformationPanel front = pages.TrackInformationPanels[(trackOption - 1) / 3];
+			for (int i = 0; i < front.index; i++)
+			{
+				Hands.Click("Btn TrackNext");
+				Player.RunFor(0.4f);
+			}
+			Print("next arrow", "clicked " + front.index + " times, page " + (front.index + 1) + " at " + front.transform.localPosition);
+			GameObject track = front.tracksButton[(trackOption - 1) % 3];
+			if (track.active)
+			{
+				Hands.Click(track);
+			}
 			if (Reactions.State != "Loading")
 			{
 				Print("track " + trackOption, "locked: the click does nothing (win its cup race first)");
@@ -146,6 +164,13 @@ public static class Program
 			ChampionshipInformationPanel cup = panel.GetComponent<ChampionshipInformationPanel>();
 			string laps = string.Join(" ", Array.ConvertAll(cup.lblHighScore, label => label.enabled ? label.text : "(hidden)"));
 			Print("cup " + (cup.index + 1), (cup.lockSprite.enabled ? "locked" : "open") + ", best laps " + laps + (cups.ButtonRace[cup.index].gameObject.active ? ", race button shown" : string.Empty));
+		}
+		// The arrows turn the carousel one cup on and back; only the cup in front shows its race button.
+		foreach (GameObject arrow in cups.NextButton.active ? new[] { cups.NextButton, cups.PreviousButton } : new GameObject[0])
+		{
+			Hands.Click(arrow);
+			Player.RunFor(0.4f);
+			Print(arrow.name, "cup " + (cups.CurrentPanel + 1) + " in front at " + cups.ChampionshipInformationPanels[cups.CurrentPanel].transform.localPosition + ", race buttons shown " + string.Join(" ", Array.ConvertAll(cups.ButtonRace, button => button.gameObject.active)));
 		}
 		Hands.Click(cups.ButtonRace[GameManager.Instance.ChampionshipID - 1].gameObject);
 		Print("race", GameObject.Find("lbl_RaceDescription").GetComponent<UILabel>().text.Replace("\n", " / "));
@@ -250,7 +275,16 @@ public static class Program
 		}
 		if (lastRace)
 		{
-			Print("final screen", post.lblFinalSubtitle.GetComponent<UILabel>().text + ", trophy " + post.lblFinalTrophy.GetComponent<UISprite>().spriteName + ", next: cup " + GameManager.Instance.ChampionshipID);
+			Hands.Click(post.btnChampionshipNext);
+			if (Reactions.State == "RacersUnlocked")
+			{
+				UnlockRacerScreenManager unlock = (UnlockRacerScreenManager)UnityEngine.Object.FindObjectOfType(typeof(UnlockRacerScreenManager));
+				Player.RunFor(1.1f);
+				Print("unlock screen", "shown at " + unlock.Panel.transform.position + ", racers " + string.Join(" and ", Array.ConvertAll(unlock.RacersImage, image => image.spriteName)) + ", final screen button shown " + post.btnFinalNext.active);
+				Hands.Click("Btn UnlockClose");
+				Player.Step();
+			}
+			Print("final screen", "FSM " + Reactions.State + ", " + post.lblFinalSubtitle.GetComponent<UILabel>().text + ", trophy " + post.lblFinalTrophy.GetComponent<UISprite>().spriteName + ", next: cup " + GameManager.Instance.ChampionshipID);
 		}
 	}
 

@@ -100,15 +100,28 @@ public static class Reactions
 		});
 	}
 
-	/// <summary>Post-race FSM: shows the results screen the manager asks for, the standings after the race screen, and loads the next race or the main menu.</summary>
-	public static void PostRace(PlayMakerFSM fsm, PostRaceManager postRace)
+	/// <summary>Post-race FSM: shows the results screen the manager asks for, the standings after the race screen, the racers a won cup unlocks before the final screen, and loads the next race or the main menu.</summary>
+	public static void PostRace(PlayMakerFSM fsm, PostRaceManager postRace, UnlockRacerScreenManager unlock)
 	{
 		State = "PostRace";
 		After(0.1f, () => postRace.SendMessage("DisplayProperResultsScreen"));
 		fsm.Fsm.On("RaceResultsShow", () => State = "RaceResults");
 		fsm.Fsm.On("TimeTrialResultsShow", () => State = "TimeTrialResults");
 		fsm.Fsm.On("btnRaceNextClick", () => State = "ChampionshipStandings");
-		fsm.Fsm.On("ChampionshipConclusionClick", () => State = "FinalResults");
+		// The standings' Next after a cup won shows its racers (ChampionID is the cup just won); the
+		// screen's own event (at once when there is nothing to show, or its close button) leads on.
+		fsm.Fsm.On("ChampionshipConclusionClick", () =>
+		{
+			if (State == "ChampionshipStandings")
+			{
+				State = "RacersUnlocked";
+				unlock.ShowUnlockedRacer(Scenes.FsmIntVariable(fsm, "ChampionID").Value);
+			}
+			else
+			{
+				State = "FinalResults";
+			}
+		});
 		fsm.Fsm.On("NextChampionshipRaceClick", () => { State = "Loading"; GameManager.Instance.LoadNextRace(); });
 		foreach (string mainMenu in new[] { "btnRaceMainMenuClick", "btnFinalMainMenuClick", "MainMenuClick", "EndGameClick" })
 		{

@@ -358,7 +358,7 @@ public static class Scenes
 
 	/// <summary>
 	/// Main menu: MenuController (FSM), MainMenu with its buttons, the racer carousel (11 racers),
-	/// the cup carousel (4 cups of 3 races), twelve time-trial track buttons, the race description
+	/// the cup carousel (4 cups of 3 races), the time-trial track pages, the race description
 	/// label and a level loader.
 	/// </summary>
 	public static void BuildMainMenu()
@@ -384,7 +384,7 @@ public static class Scenes
 		describe.RacerIDGlobalName = "RacerID";
 		RacerSelection(menuRoot);
 		ChampionshipSelection(menuRoot);
-		TrackButtons(menuRoot);
+		TrackSelection(menuRoot);
 		Options(menuRoot);
 		StoryIntroManager story = Story(menuRoot);
 		Reactions.MainMenu(fsm);
@@ -427,7 +427,7 @@ public static class Scenes
 		return manager;
 	}
 
-	/// <summary>"04-ChampionshipSelect": ChampionshipSelectionManager, 4 cup panels (3 race buttons, best-lap labels, lock) and a race button per cup.</summary>
+	/// <summary>"04-ChampionshipSelect": ChampionshipSelectionManager, 4 cup panels (3 race buttons, best-lap labels, lock), a race button per cup and the two ChampionshipSelectionButton arrows.</summary>
 	public static ChampionshipSelectionManager ChampionshipSelection(GameObject parent)
 	{
 		GameObject root = Node("04-ChampionshipSelect", parent);
@@ -435,8 +435,14 @@ public static class Scenes
 		manager.ChampionshipInformationPanels = new UIPanel[4];
 		manager.ButtonRace = new ChampionshipSelectionConfirmation[4];
 		manager.BackButton = Button("Btn Back", root, "ReturnRacerClick", Language.LanguageText.buttonBack).GetComponent<ButtonBehavior>();
-		manager.NextButton = Button("Btn Next", root, "NextChampionshipClick");
-		manager.PreviousButton = Button("Btn Previous", root, "PreviousChampionshipClick");
+		manager.NextButton = Button("Btn Next", root, null);
+		manager.PreviousButton = Button("Btn Previous", root, null);
+		foreach (GameObject arrow in new[] { manager.PreviousButton, manager.NextButton })
+		{
+			ChampionshipSelectionButton button = arrow.AddComponent<ChampionshipSelectionButton>();
+			button.SelectionManager = manager;
+			button.Direction = arrow == manager.NextButton ? 1 : -1;
+		}
 		for (int cup = 0; cup < 4; cup++)
 		{
 			GameObject panel = Node("Championship" + (cup + 1), root);
@@ -466,20 +472,53 @@ public static class Scenes
 		return manager;
 	}
 
-	/// <summary>"05-TrackSelect": twelve time-trial track buttons (TrackInformationButton + TrackSelectionConfirmation sending TrackSelectedClick).</summary>
-	public static GameObject TrackButtons(GameObject parent)
+	/// <summary>
+	/// "03-TrackSelect": TrackSelectionManager with four TrackInformationPanel pages of three time-trial
+	/// track buttons (TrackInformationButton + TrackSelectionConfirmation sending TrackSelectedClick)
+	/// and the two TrackSelectionButton arrows.
+	/// </summary>
+	public static TrackSelectionManager TrackSelection(GameObject parent)
 	{
-		GameObject root = Node("05-TrackSelect", parent);
-		for (int track = 1; track <= 12; track++)
+		GameObject root = Node("03-TrackSelect", parent);
+		TrackSelectionManager manager = root.AddComponent<TrackSelectionManager>();
+		manager.TrackInformationPanels = new TrackInformationPanel[4];
+		for (int page = 0; page < 4; page++)
 		{
-			GameObject button = Node("Btn Track" + track, root);
-			button.AddComponent<BoxCollider>();
-			button.AddComponent<TrackInformationButton>().TrackID = track;
-			TrackSelectionConfirmation confirmation = button.AddComponent<TrackSelectionConfirmation>();
-			confirmation.GlobalVariableName = "TrackID";
-			confirmation.FSMEvent = "TrackSelectedClick";
+			TrackInformationPanel panel = Node("Page" + (page + 1), root).AddComponent<TrackInformationPanel>();
+			panel.index = page;
+			panel.SelectionManager = manager;
+			panel.title = Sprite("spr_title", panel.gameObject);
+			panel.background = Sprite("spr_background", panel.gameObject);
+			panel.lockSprite = Sprite("spr_lock", panel.gameObject, "SR_ICON_Lock");
+			panel.tracksButton = new GameObject[3];
+			panel.lblHighScore = new UILabel[3];
+			panel.backgroundHighScore = new UISprite[3];
+			for (int slot = 0; slot < 3; slot++)
+			{
+				int track = page * 3 + slot + 1;
+				GameObject button = Node("Btn Track" + track, panel.gameObject);
+				button.AddComponent<BoxCollider>();
+				button.AddComponent<TrackInformationButton>().TrackID = track;
+				TrackSelectionConfirmation confirmation = button.AddComponent<TrackSelectionConfirmation>();
+				confirmation.GlobalVariableName = "TrackID";
+				confirmation.FSMEvent = "TrackSelectedClick";
+				button.AddComponent<UIImageButton>().normalSprite = "BUTTON_BASE";
+				Label("Label", button, "Track " + track);
+				panel.tracksButton[slot] = button;
+				panel.lblHighScore[slot] = Label("lbl_HighScore" + (slot + 1), panel.gameObject);
+				panel.backgroundHighScore[slot] = Sprite("spr_HighScore" + (slot + 1), panel.gameObject);
+			}
+			manager.TrackInformationPanels[page] = panel;
 		}
-		return root;
+		foreach (int direction in new[] { -1, 1 })
+		{
+			GameObject arrow = Node(direction < 0 ? "Btn TrackPrevious" : "Btn TrackNext", root);
+			arrow.AddComponent<BoxCollider>();
+			TrackSelectionButton button = arrow.AddComponent<TrackSelectionButton>();
+			button.SelectionManager = manager;
+			button.Direction = direction;
+		}
+		return manager;
 	}
 
 	/// <summary>"06-Options": MenuOptions and OptionPanel, three quality checkboxes (low, medium, high), the fullscreen button and five music and five effects volume sprites.</summary>
@@ -745,7 +784,7 @@ public static class Scenes
 
 	#region post race
 
-	/// <summary>"02-PostRaceMenu": MenuController, PostRaceManager with every label, sprite and button of its race, standings, final and time-trial screens, and a level loader.</summary>
+	/// <summary>"02-PostRaceMenu": MenuController, PostRaceManager with every label, sprite and button of its race, standings, final and time-trial screens, the racer unlock screen and a level loader.</summary>
 	public static void BuildPostRace()
 	{
 		PlayMakerFSM fsm = MenuController();
@@ -755,8 +794,36 @@ public static class Scenes
 		PostRaceManager postRace = root.AddComponent<PostRaceManager>();
 		postRace.MenuController = fsm;
 		Widgets(postRace, root);
-		Reactions.PostRace(fsm, postRace);
+		Reactions.PostRace(fsm, postRace, UnlockScreen(postRace));
 		Show(root);
+	}
+
+	/// <summary>
+	/// "UnlockRacerScreen", off screen until shown: blocker, text, the two racer images, the
+	/// racers' sprites each of cups 1 to 3 unlocks (racers 5 and 6, 7 and 8, 9 and 10), the
+	/// post-race buttons it hides, and a close button that sends ChampionshipConclusionClick and
+	/// calls CleanUp.
+	/// </summary>
+	public static UnlockRacerScreenManager UnlockScreen(PostRaceManager postRace)
+	{
+		GameObject root = Node("UnlockRacerScreen", null, 500);
+		UnlockRacerScreenManager screen = root.AddComponent<UnlockRacerScreenManager>();
+		screen.Panel = root;
+		screen.Blocker = Sprite("Blocker", root).gameObject;
+		screen.Text = Label("Text", root, "NEW RACERS UNLOCKED!").gameObject;
+		screen.RacersImage = new[] { Sprite("Racer1", root), Sprite("Racer2", root) };
+		screen.Buttons = new[] { postRace.btnRaceNext, postRace.btnRaceMainMenu, postRace.btnChampionshipNext, postRace.btnFinalNext, postRace.btnFinalMainMenu };
+		screen.racerUnlockedByChampionship = new UnlockRacerScreenManager.RacerUnlockedByChampionship[3];
+		for (int cup = 0; cup < 3; cup++)
+		{
+			screen.racerUnlockedByChampionship[cup] = new UnlockRacerScreenManager.RacerUnlockedByChampionship();
+			screen.racerUnlockedByChampionship[cup].RacerToUnlock = new[] { "SR_ART_Perso_" + (CarInstanceManager.RACER)(5 + 2 * cup), "SR_ART_Perso_" + (CarInstanceManager.RACER)(6 + 2 * cup) };
+		}
+		UIButtonMessage close = Button("Btn UnlockClose", root, "ChampionshipConclusionClick", Language.LanguageText.Menu_Next).AddComponent<UIButtonMessage>();
+		close.target = root;
+		close.functionName = "CleanUp";
+		Show(root);
+		return screen;
 	}
 
 	#endregion

@@ -28,26 +28,6 @@ public class ProgressJobsTests : World
 		return StringCrypt.decrypt(Encrypted(call), GameManager.gameID.ToString(), true, true);
 	}
 
-	/// <summary>An unlock screen as the final results screen holds it, over two of the main menu's buttons.</summary>
-	static UnlockRacerScreenManager UnlockScreen()
-	{
-		GameObject root = Scenes.Node("UnlockRacerScreen", null, 500);
-		UnlockRacerScreenManager screen = root.AddComponent<UnlockRacerScreenManager>();
-		screen.Panel = root;
-		screen.Blocker = Scenes.Node("Blocker", root);
-		screen.Text = Scenes.Label("Text", root).gameObject;
-		screen.RacersImage = new[] { Scenes.Sprite("Racer1", root), Scenes.Sprite("Racer2", root) };
-		screen.Buttons = new[] { GameObject.Find("Btn Play"), GameObject.Find("Btn Options") };
-		screen.racerUnlockedByChampionship = new UnlockRacerScreenManager.RacerUnlockedByChampionship[3];
-		for (int cup = 0; cup < 3; cup++)
-		{
-			screen.racerUnlockedByChampionship[cup] = new UnlockRacerScreenManager.RacerUnlockedByChampionship();
-			screen.racerUnlockedByChampionship[cup].RacerToUnlock = new[] { "SR_ART_Perso_" + (CarInstanceManager.RACER)(5 + 2 * cup), "SR_ART_Perso_" + (CarInstanceManager.RACER)(6 + 2 * cup) };
-		}
-		Scenes.Show(root);
-		return screen;
-	}
-
 	[Fact]
 	public void Job12_CupStandingsBuiltSavedRaceScenesLoadedAndResumed()
 	{
@@ -101,36 +81,6 @@ public class ProgressJobsTests : World
 		Player.RegisterScene("13", () => new GameObject("Bonus"));
 		Player.Step(2);
 		Assert.Equal("13", Application.loadedLevelName);
-		Assert.Empty(Player.Errors);
-	}
-
-	[Fact]
-	public void Job22_UnlockedRacersShownOnceThenStraightOn()
-	{
-		BootToMainMenu();
-		UnlockRacerScreenManager screen = UnlockScreen();
-		screen.ShowUnlockedRacer(1);
-		Assert.Equal(new[] { "SR_ART_Perso_" + CarInstanceManager.RACER.Adorabeezle, "SR_ART_Perso_" + CarInstanceManager.RACER.Jubileena }, Array.ConvertAll(screen.RacersImage, sprite => sprite.spriteName));
-		Assert.False(GameObject.Find("Btn Play"));
-		Player.RunFor(1.1f);
-		Assert.True(screen.transform.position == Vector3.zero);
-		Assert.True(screen.RacersImage[0].transform.localPosition == new Vector3(-88, 0, -1) && screen.RacersImage[1].transform.localPosition == new Vector3(88, 0, -1));
-		Assert.True(screen.Blocker.transform.localScale == new Vector3(800, 320, 1));
-		Assert.DoesNotContain("ChampionshipConclusionClick", Menu.Fsm.EventLog);
-		screen.SendMessage("CleanUp");
-		Player.Step();
-		Assert.False(screen);
-		Assert.True(GameObject.Find("Btn Play"));
-
-		foreach (int cup in new[] { 1, 4 })
-		{
-			UnlockRacerScreenManager again = UnlockScreen();
-			again.ShowUnlockedRacer(cup);
-			Player.Step();
-			Assert.False(again);
-		}
-		Assert.Equal(2, Menu.Fsm.EventLog.FindAll(name => name == "ChampionshipConclusionClick").Count);
-		Assert.True(GameObject.Find("Btn Play"));
 		Assert.Empty(Player.Errors);
 	}
 

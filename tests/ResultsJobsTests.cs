@@ -92,8 +92,8 @@ public class ResultsJobsTests : World
 		Assert.Empty(Player.Errors);
 	}
 
-	/// <summary>Resumes a saved game at race 3 of cup with racer 1 leading the standings, wins it and goes on to the final screen.</summary>
-	static PostRaceManager WinLastRaceOf(int cup, int racers)
+	/// <summary>Resumes a saved game at race 3 of cup with racer 1 leading the standings, wins it and goes on to the final screen (or stops at the racer unlock screen when it shows).</summary>
+	static PostRaceManager WinLastRaceOf(int cup, int racers, bool unlockScreen = false)
 	{
 		int[] points = new int[racers];
 		points[0] = 30;
@@ -109,6 +109,10 @@ public class ResultsJobsTests : World
 		Assert.Equal("ChampionshipConclusionClick", post.btnChampionshipNext.GetComponent<ButtonBehavior>().Event);
 		Hands.Click(post.btnRaceNext);
 		Hands.Click(post.btnChampionshipNext);
+		if (unlockScreen)
+		{
+			return post;
+		}
 		Assert.Equal("FinalResults", Reactions.State);
 		Assert.Equal("YOU ARE 1st!", Text(post.lblFinalSubtitle));
 		Assert.Equal("SR_ART_Perso_Taffyta", post.lblFinalTrophy.GetComponent<UISprite>().spriteName);
@@ -119,8 +123,31 @@ public class ResultsJobsTests : World
 	}
 
 	[Fact]
+	public void Job22_UnlockedRacersShownOnceThenStraightOn()
+	{
+		PostRaceManager post = WinLastRaceOf(1, 4, true);
+		UnlockRacerScreenManager screen = Find<UnlockRacerScreenManager>();
+		Assert.Equal("RacersUnlocked", Reactions.State);
+		Assert.Equal(new[] { "SR_ART_Perso_" + CarInstanceManager.RACER.Adorabeezle, "SR_ART_Perso_" + CarInstanceManager.RACER.Jubileena }, Array.ConvertAll(screen.RacersImage, sprite => sprite.spriteName));
+		Assert.False(post.btnFinalNext.active);
+		Player.RunFor(1.1f);
+		Assert.True(screen.transform.position == Vector3.zero);
+		Assert.True(screen.RacersImage[0].transform.localPosition == new Vector3(-88, 0, -1) && screen.RacersImage[1].transform.localPosition == new Vector3(88, 0, -1));
+		Assert.True(screen.Blocker.transform.localScale == new Vector3(800, 320, 1));
+		Assert.Equal(1, PlayerPrefs.GetInt("racersUnlocked1"));
+		Hands.Click("Btn UnlockClose");
+		Player.Step();
+		Assert.False(screen);
+		Assert.True(post.btnFinalNext.active);
+		Assert.Equal("FinalResults", Reactions.State);
+		Assert.Empty(Player.Errors);
+	}
+
+	[Fact]
 	public void WinningTheLastRaceOfACupShowsTheFinalScreenAndLoadsTheNextCup()
 	{
+		// Cup 1's racers were shown before: the standings lead straight to the final screen.
+		PlayerPrefs.SetInt("racersUnlocked1", 1);
 		PostRaceManager post = WinLastRaceOf(1, 4);
 		Assert.Equal(2, GameManager.Instance.ChampionshipID);
 		Assert.Equal(2, PlayerPrefs.GetInt("ChampionshipID"));

@@ -22,46 +22,6 @@ public class SelectionJobsTests : World
 		Player.RunFor(0.5f);
 	}
 
-	/// <summary>The time-trial pages the example leaves out: four TrackInformationPanels over its twelve track buttons, and two TrackSelectionButton arrows.</summary>
-	static TrackSelectionManager TrackPages()
-	{
-		GameObject root = Scenes.Node("03-TrackSelect");
-		TrackSelectionManager manager = root.AddComponent<TrackSelectionManager>();
-		manager.TrackInformationPanels = new TrackInformationPanel[4];
-		for (int page = 0; page < 4; page++)
-		{
-			TrackInformationPanel panel = Scenes.Node("Page" + (page + 1), root).AddComponent<TrackInformationPanel>();
-			panel.index = page;
-			panel.SelectionManager = manager;
-			panel.title = Scenes.Sprite("spr_title", panel.gameObject);
-			panel.background = Scenes.Sprite("spr_background", panel.gameObject);
-			panel.lockSprite = Scenes.Sprite("spr_lock", panel.gameObject);
-			panel.tracksButton = new GameObject[3];
-			panel.lblHighScore = new UILabel[3];
-			panel.backgroundHighScore = new UISprite[3];
-			for (int slot = 0; slot < 3; slot++)
-			{
-				GameObject button = GameObject.Find("Btn Track" + (page * 3 + slot + 1));
-				button.transform.parent = panel.transform;
-				button.AddComponent<UIImageButton>().normalSprite = "BUTTON_BASE";
-				Scenes.Label("Label", button, "Track " + (page * 3 + slot + 1));
-				panel.tracksButton[slot] = button;
-				panel.lblHighScore[slot] = Scenes.Label("lbl_HighScore" + (slot + 1), panel.gameObject);
-				panel.backgroundHighScore[slot] = Scenes.Sprite("spr_HighScore" + (slot + 1), panel.gameObject);
-			}
-			manager.TrackInformationPanels[page] = panel;
-		}
-		foreach (int direction in new[] { -1, 1 })
-		{
-			TrackSelectionButton arrow = Scenes.Node(direction < 0 ? "Btn TrackPrevious" : "Btn TrackNext", root).AddComponent<TrackSelectionButton>();
-			arrow.SelectionManager = manager;
-			arrow.Direction = direction;
-		}
-		Scenes.Show(root);
-		Player.Step();
-		return manager;
-	}
-
 	static void ClickTimes(string name, int times)
 	{
 		for (int i = 0; i < times; i++)
@@ -126,10 +86,6 @@ public class SelectionJobsTests : World
 		Assert.Equal(new[] { false, true, false, false }, Array.ConvertAll(cups.ButtonRace, button => button.gameObject.active));
 
 		// Leaving the current cup's page hides its race button; coming back shows it.
-		cups.NextButton.AddComponent<ChampionshipSelectionButton>().SelectionManager = cups;
-		ChampionshipSelectionButton previous = cups.PreviousButton.AddComponent<ChampionshipSelectionButton>();
-		previous.SelectionManager = cups;
-		previous.Direction = -1;
 		Hands.Click(cups.NextButton);
 		Assert.False(cups.ButtonRace[1].gameObject.active || cups.ButtonRace[2].gameObject.active);
 		Hands.Click(cups.PreviousButton);
@@ -158,7 +114,7 @@ public class SelectionJobsTests : World
 		BootToMainMenu();
 		Hands.Click("Btn TimeTrial");
 		Hands.Click(Find<RacerSelectionManager>().SelectButton[0]);
-		TrackSelectionManager pages = TrackPages();
+		TrackSelectionManager pages = Find<TrackSelectionManager>();
 		TrackInformationPanel first = pages.TrackInformationPanels[0];
 		Assert.Equal("--:--", first.lblHighScore[0].text);
 		Assert.False(first.lblHighScore[1].enabled);
