@@ -251,7 +251,7 @@ public static class Program
 		if (Reactions.State == "TimeTrialResults")
 		{
 			Print("lap times", string.Join(" ", Array.ConvertAll(post.lblTimeTrialLapTimes, label => label.text)).Trim());
-			Print("this race", "best lap " + post.lblTTLapRecordTime.text + ", race " + post.lblTTRaceRecordTime.text);
+			Print("records", "best lap " + post.lblTTLapRecordTime.text + ", race " + post.lblTTRaceRecordTime.text);
 			return;
 		}
 		int racers = GameManager.Instance.RacePositions.Length;

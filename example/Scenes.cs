@@ -234,7 +234,6 @@ public static class Scenes
 		preloaderManager.locAtlas = LocAtlas;
 		preloaderManager.preloaderAtlas = PreloaderAtlas;
 		preloaderManager.nbrSoundsToLoad = 0;
-		preloaderManager.nbrAtlasToLoad = 2;
 		preloaderManager.menuInGamePrefab = MenuInGamePrefab();
 		Show(preloader);
 	}

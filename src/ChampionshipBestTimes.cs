@@ -17,12 +17,12 @@ public class ChampionshipBestTimes : MonoBehaviour
 	void Awake() 
 	{
 		PlayerData playerInfo = GameManager.Instance.PlayerInfo;
-		// Each championship owns four consecutive BestLap slots: championship 2 reads indexes 4 to
-		// 7.
-		int idOffset = (ChampionshipID - 1) * 4;
+		// Each championship owns three consecutive BestLap slots: championship 2 reads indexes 3 to
+		// 5. There is no fourth race, so its label stays empty.
+		int idOffset = (ChampionshipID - 1) * 3;
 		Race1BestLap.text = GameManager.TimeValueToDisplay((float)playerInfo.BestLap[idOffset]);
 		Race2BestLap.text = GameManager.TimeValueToDisplay((float)playerInfo.BestLap[idOffset + 1]);
 		Race3BestLap.text = GameManager.TimeValueToDisplay((float)playerInfo.BestLap[idOffset + 2]);
-		Race4BestLap.text = GameManager.TimeValueToDisplay((float)playerInfo.BestLap[idOffset + 3]);
+		Race4BestLap.text = string.Empty;
 	}
 }

@@ -41,7 +41,8 @@ public class FinishGame : MonoBehaviour
 			Debug.LogWarning("PlayMakerFSM is null.");
 		
 		// Se cambia el script que mueve la cámara
-		StopFlyOfCam stopFlyOfCam = GameObject.Find("CameraManager").GetComponent<StopFlyOfCam>();
+		GameObject cameraManager = GameObject.Find("CameraManager");
+		StopFlyOfCam stopFlyOfCam = cameraManager ? cameraManager.GetComponent<StopFlyOfCam>() : null;
 		
 		if(stopFlyOfCam)
 			stopFlyOfCam.Activate();

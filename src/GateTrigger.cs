@@ -64,9 +64,10 @@ public class GateTrigger : MonoBehaviour {
 						// going the wrong way back in time!
 						CurRacerData.currentLap--;
 						// Going from gate 1 back to gate 0 means the car reversed over the start
-						// line, so the lap it gained there is taken back.
-						CurRacerData.currentGate = GateNum;
-						CurRacerData.UpdateNextGate(TrackManager.TrackData.GetNextGate(GateNum + 1));
+						// line, so the lap it gained there is taken back and the car counts as
+						// behind the line, at the last gate: going on backwards takes no second lap.
+						CurRacerData.currentGate = TrackManager.TrackData.Gates.Count - 1;
+						CurRacerData.UpdateNextGate(TrackManager.TrackData.GetNextGate(CurRacerData.currentGate + 1));
 						return;
 					}
 					// Any car reaching gate 1 is raised to at least the player's lap count.

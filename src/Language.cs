@@ -304,7 +304,9 @@ public class Language : MonoBehaviour
                 Array list = Enum.GetValues(typeof(LanguageText));
                 for (int i = 0; i < list.Length; i++)
                 {
-                    string desc = xmlDoc.SelectSingleNode("localizableStrings/group[@id='" + uiID + "']/string[@id='" + list.GetValue(i).ToString() + "']/text").InnerText;
+                    // A text missing from the file stays empty, so the code's English fallback shows.
+                    XmlNode node = xmlDoc.SelectSingleNode("localizableStrings/group[@id='" + uiID + "']/string[@id='" + list.GetValue(i).ToString() + "']/text");
+                    string desc = node != null ? node.InnerText : string.Empty;
                     language[(int)list.GetValue(i)] = desc;
                 }
 
@@ -312,7 +314,8 @@ public class Language : MonoBehaviour
                 list = Enum.GetValues(typeof(StoryText));
                 for (int i = 0; i < list.Length; i++)
                 {
-                    string desc = xmlDoc.SelectSingleNode("localizableStrings/group[@id='" + storyID + "']/string[@id='" + list.GetValue(i).ToString() + "']/text").InnerText;
+                    XmlNode node = xmlDoc.SelectSingleNode("localizableStrings/group[@id='" + storyID + "']/string[@id='" + list.GetValue(i).ToString() + "']/text");
+                    string desc = node != null ? node.InnerText : string.Empty;
                     story[(int)list.GetValue(i)] = desc;
                 }
 
@@ -374,6 +377,8 @@ public class Language : MonoBehaviour
                 }
 
                 int i;
+                // A key name that is no exact key code name keeps the key as it was.
+                KeyCode key;
                 string format = string.Empty;
 
 
@@ -387,7 +392,7 @@ public class Language : MonoBehaviour
                 }
 
 
-                GameManager.powerUpKey = (KeyCode)Enum.Parse(typeof(KeyCode), format + powerUpKeyText);
+                if (Enum.TryParse(format + powerUpKeyText, out key)) GameManager.powerUpKey = key;
 
                 inputs[(int)InputText.POWER_UP] = powerUpKeyText;
 
@@ -410,7 +415,7 @@ public class Language : MonoBehaviour
                 {
                     format = string.Empty;
                 }
-                GameManager.stopCamFlyingKey = (KeyCode)Enum.Parse(typeof(KeyCode), format + stopCamFlyingKeyText);
+                if (Enum.TryParse(format + stopCamFlyingKeyText, out key)) GameManager.stopCamFlyingKey = key;
 
                 inputs[(int)InputText.STOP_CAM_FLYING] = stopCamFlyingKeyText;
 
@@ -424,7 +429,7 @@ public class Language : MonoBehaviour
                 {
                     format = string.Empty;
                 }
-                GameManager.pauseKey = (KeyCode)Enum.Parse(typeof(KeyCode), format + pauseKeyText);
+                if (Enum.TryParse(format + pauseKeyText, out key)) GameManager.pauseKey = key;
 
 
                 inputs[(int)InputText.PAUSE] = pauseKeyText;
@@ -438,7 +443,7 @@ public class Language : MonoBehaviour
                 {
                     format = string.Empty;
                 }
-                GameManager.alternativePauseKey = (KeyCode)Enum.Parse(typeof(KeyCode), format + pauseAlternativeKeyText);
+                if (Enum.TryParse(format + pauseAlternativeKeyText, out key)) GameManager.alternativePauseKey = key;
 
 
                 inputs[(int)InputText.PAUSE_ALT] = pauseAlternativeKeyText;

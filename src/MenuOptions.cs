@@ -172,7 +172,9 @@ public class MenuOptions : MonoBehaviour {
 	/// Same as FullscreenToggle but flips the current mode.
 	/// </summary>
 	public void Fullscreen(){
-		Screen.SetResolution (750, 500, !Screen.fullScreen);
+		// The new mode is kept here: Screen.fullScreen only changes once the resolution is applied.
+		bool isFullScreen = !Screen.fullScreen;
+		Screen.SetResolution (750, 500, isFullScreen);
 
 		// Get the viewport rect
 		// Calculate viewport rect
@@ -205,9 +207,9 @@ public class MenuOptions : MonoBehaviour {
 			}
 		}
 
-		ToggleFullscreenButtons (Screen.fullScreen);
-		fullscreenValue = Screen.fullScreen;
-		PlayerPrefs.SetString ("fullscreen", Screen.fullScreen.ToString());
+		ToggleFullscreenButtons (isFullScreen);
+		fullscreenValue = isFullScreen;
+		PlayerPrefs.SetString ("fullscreen", isFullScreen.ToString());
 	}
 
 	void ToggleFullscreenButtons (bool isFullScreen) {

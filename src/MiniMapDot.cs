@@ -61,13 +61,13 @@ public class MiniMapDot : MonoBehaviour
 			GameObject dot = (GameObject)Instantiate(m_AiDot);
 			dot.name = ai.name + " DOT";
 	   	
-			// With no avatar textures, dots are created but never stored, so LateUpdate would
-			// index an empty list.
+			// With no avatar textures, dots are still stored, without a picture, so LateUpdate finds
+			// one dot for each AI racer.
 			if(AvatarRaceDot.Length > 0)
 			{
 				dot.GetComponentInChildren<MeshRenderer>().material.mainTexture = AvatarRaceDot[GetIndexTexture(ai.name)];
-				mAiRacerDot.Add(dot.transform);
 			}
+			mAiRacerDot.Add(dot.transform);
 		}
 
 		if(AvatarRaceDot.Length > 0)

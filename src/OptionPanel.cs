@@ -84,8 +84,8 @@ public class OptionPanel : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Effects use i/n rather than i/(n-1), so the top sprite gives (n-1)/n, not 1; InitSFXVolume
-	/// must use the same formula to find the match.
+	/// Effects use i/(n-1) as music does, so the top sprite gives 1; InitSFXVolume must use the
+	/// same formula to find the match.
 	/// </summary>
 	public void ChangeSFXVolume(UIFilledSprite hit){
 		foundSprite = false;
@@ -96,7 +96,7 @@ public class OptionPanel : MonoBehaviour {
 					if(i==0){
 						sfxNewValue = 0;
 					} else {
-						sfxNewValue =  (float)i/(float)sfxSprites.Length;
+						sfxNewValue =  (float)i/(float)(sfxSprites.Length-1);
 					}
 
 					SoundManager.Instance.SetSFXVolume(sfxNewValue);
@@ -124,7 +124,7 @@ public class OptionPanel : MonoBehaviour {
 					if(sfxVolume == 0){
 						sfxSprites[i].spriteName =  defaultSpriteName+"_Empty";
 					} else {
-						float temp = (float)i/(float)sfxSprites.Length;
+						float temp = (float)i/(float)(sfxSprites.Length-1);
 						if(!foundSprite){
 							sfxSprites[i].spriteName = defaultSpriteName;
 							if(sfxVolume.ToString() == temp.ToString()){

@@ -162,7 +162,7 @@ public class PostRaceManager : MonoBehaviour{
 		}
 
 		// Check if the championship is ending
-		else if(GameManager.Instance.ChampionshipRace == 3
+		else if(_modeID == 1 && GameManager.Instance.ChampionshipRace == 3
 			&& GameManager.Instance.ChampionshipID == championshipNumber)
 		{
 			// The player is on the last race of the superquenter championship
@@ -517,7 +517,7 @@ public class PostRaceManager : MonoBehaviour{
 
 		// The best lap and the overall best time are displayed in the score
 
-		GetBestTimeTrial(lblTTLapRecordTime, lblTTRaceRecordTime);
+		GetBestTimes(_trackID, lblTTLapRecordTime, lblTTRaceRecordTime);
 		GetLapTimes(_lapTimes);
 
 	}
@@ -661,14 +661,14 @@ public class PostRaceManager : MonoBehaviour{
 
 	void GetBestTimeTrial(UILabel recordLapLabel, UILabel recordRaceLabel)
 	{
-		// Laps are floored before summing. 30.5, 29.2 and 31.0 show as a 90 total, not 90.7.
+		// Laps are summed whole: 30.5, 29.2 and 31.0 give a 90.7 total.
 		float tempBestRace = 0;
 		// 9999 is a start value any real lap beats. With no laps it is what gets displayed.
 		float tempBestLap = 9999;
 
 		for(int i = 0 ; i < _lapTimes.Count ; i++)
 		{
-			tempBestRace += Mathf.Floor((float)_lapTimes[i]);
+			tempBestRace += (float)_lapTimes[i];
 
 			if(tempBestLap > (float)_lapTimes[i])
 			{

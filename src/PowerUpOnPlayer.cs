@@ -51,9 +51,9 @@ public class PowerUpOnPlayer : MonoBehaviour {
 			for (int i = 0; i < powerUpModels.Length; i++) {
 				powerUps[i] = (GameObject)Instantiate(powerUpModels[i]);
 				powerUps[i].transform.parent = player;
-				// This assigns a local position from the cart's world up vector, so yOffset 1.2
-				// lands straight above the cart only when the cart is upright.
-				powerUps[i].transform.localPosition = player.up * yOffset;
+				// A local position along the cart's own up axis, so yOffset 1.2 lands straight
+				// above the cart however it is tilted.
+				powerUps[i].transform.localPosition = Vector3.up * yOffset;
 				powerUps[i].SetActiveRecursively(false);
 			}
 		}
@@ -67,7 +67,7 @@ public class PowerUpOnPlayer : MonoBehaviour {
 			for (int i = 0; i < powerUpModels.Length; i++) {
 				powerUps[i] = (GameObject)Instantiate(powerUpModels[i]);
 				powerUps[i].transform.parent = player;
-				powerUps[i].transform.localPosition = player.up * yOffset;
+				powerUps[i].transform.localPosition = Vector3.up * yOffset;
 				powerUps[i].SetActiveRecursively(false);
 			}
 		}

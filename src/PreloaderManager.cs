@@ -42,7 +42,7 @@ public class PreloaderManager : MonoBehaviour
 	public AudioClip powerBoostSound;
 	private int currentAtlasLoaded;
 	public int nbrSoundsToLoad;
-	public int nbrAtlasToLoad = 1;
+	public int nbrAtlasToLoad = 2;
 	private string link;
 	public UIAtlas locAtlas;
 	public UIAtlas preloaderAtlas;
@@ -268,7 +268,7 @@ public class PreloaderManager : MonoBehaviour
 
 	/// <summary>
 	/// The preloader atlas completes first so the splash screen can be shown before the larger
-	/// texNames batch, which alone adds to currentAtlasLoaded toward nbrAtlasToLoad.
+	/// texNames batch; each of the two atlases adds to currentAtlasLoaded toward nbrAtlasToLoad.
 	/// </summary>
 	private IEnumerator LoadTextures()
 	{

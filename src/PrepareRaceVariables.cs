@@ -9,10 +9,9 @@ using HutongGames.PlayMaker;
 public class PrepareRaceVariables : MonoBehaviour {
 
     /// <summary>
-    /// Field initialisers run during construction, so "__gameManager" must already be in the scene
-    /// when this component is created.
+    /// Looked up in Start: the engine allows no scene lookup while the component is constructed.
     /// </summary>
-    private	GameManager _gm = GameObject.Find("__gameManager").GetComponent<GameManager>();
+    private	GameManager _gm;
 
     public string ModeIDGlobalName = string.Empty;
 	public string ChampionshipIDGlobalName = string.Empty;
@@ -21,6 +20,7 @@ public class PrepareRaceVariables : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		_gm = GameObject.Find("__gameManager").GetComponent<GameManager>();
 		GetComponent<UILabel>().text = string.Empty;
 	}
 

@@ -225,8 +225,8 @@ public class RaceCreator : MonoBehaviour {
 					hasPlayer = true;
 					_car = _carInstanceManager.GetNewInstanceCar(
 						mRaceCreatorData.m_Racer[i], CarInstanceManager.RACER_TYPE.PLAYER, string.Empty);
-					//get the player position when the race begins from the CM
-					playerPlaceInRace = i;
+					//get the player position when the race begins: the start slot it is placed on below
+					playerPlaceInRace = GameManager.Instance.ChampionshipRace == 1 ? _index + 1 : GameManager.Instance.getRacerPosition(i + 1);
 				}
 				
 				if(_car) {
@@ -401,7 +401,7 @@ public class RaceCreator : MonoBehaviour {
 		}
 		
 		// This swaps positions and rotations of pairs mirrored around the middle. For an odd count
-		// the middle waypoint stays put; for 5 waypoints, 0↔3 and 1↔2 are swapped and index 4 is
+		// the middle waypoint stays put; for 5 waypoints, 0↔4 and 1↔3 are swapped and index 2 is
 		// left out.
 		int count = _orderList.Count / 2;
 		
@@ -409,7 +409,7 @@ public class RaceCreator : MonoBehaviour {
 			Vector3 tempPos = new Vector3(_orderList[i].transform.position.x,_orderList[i].transform.position.y,_orderList[i].transform.position.z);
 			Quaternion tempRot = new Quaternion(_orderList[i].transform.rotation.x,_orderList[i].transform.rotation.y,_orderList[i].transform.rotation.z,_orderList[i].transform.rotation.w);
 			
-			int swapTargetIndex = count*2 - 1 - i;
+			int swapTargetIndex = _orderList.Count - 1 - i;
 			
 			_orderList[i].transform.position = _orderList[swapTargetIndex].transform.position;
 			_orderList[i].transform.rotation = _orderList[swapTargetIndex].transform.rotation;

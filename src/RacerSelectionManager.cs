@@ -264,6 +264,10 @@ public class RacerSelectionManager : MonoBehaviour {
 
 		int racerUnlocked = GameManager.Instance.GetNumberRacerUnlocked();
 
+		for(int i=0;i<racerUnlocked && i<RacerInformationPanels.Length-1;i++)
+		{
+			RacerInformationPanels[i].GetComponent<RacerInformationPanel>().UnlockPanel();
+		}
 
 		for(int i=racerUnlocked;i<RacerInformationPanels.Length-1;i++)
 		{

@@ -76,7 +76,7 @@ public class RacetrackManager : MonoBehaviour {
 			return(FindSubCollider(racer));
 		}
 		else {
-			GameObject racer = GameObject.Find(TheTrack.SugarRacers[GameManager.Instance.GetNumberRacerCurrentChampionship() - 1].Identity);
+			GameObject racer = GameObject.Find(TheTrack.SugarRacers[TheTrack.SugarRacers.Count - 1].Identity);
 			return(FindSubCollider(racer));
 		}
 	}

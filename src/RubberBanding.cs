@@ -25,7 +25,7 @@ public class RubberBanding : MonoBehaviour
 		void Start () {
         mPlayer =  GameObject.FindGameObjectWithTag("PlayerCar");
 	    mMaxGate = GameObject.FindGameObjectsWithTag("Gate").Length;
-        Racer racer = mPlayer.GetComponent<Racer>();
+        Racer racer = mPlayer ? mPlayer.GetComponent<Racer>() : null;
 
         if (racer)
         {
@@ -45,9 +45,9 @@ public class RubberBanding : MonoBehaviour
         }
         else
         {
-            // If no player car was found in Start, racerInfo, aiInfo and aiD stay unset, so once
-            // the player appears CheckposAI will throw.
-            mPlayer = GameObject.FindGameObjectWithTag("PlayerCar");
+            // Until the player car (and the gates) are there, Start looks them up again and
+            // fills racerInfo, aiInfo and aiD once the player appears.
+            Start();
         }
         
     }

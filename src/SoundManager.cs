@@ -232,9 +232,12 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator PlaySoundThreaded(GameObject sound, Vector3 position)
 	{
-		sound.transform.position = position;
-		sound.audio.volume = sfxVolume;
-		sound.audio.Play();
+		if (SFXPlaying)
+		{
+			sound.transform.position = position;
+			sound.audio.volume = sfxVolume;
+			sound.audio.Play();
+		}
 		yield return 0;
 	}
 
@@ -250,15 +253,21 @@ public class SoundManager : MonoBehaviour
 
 	public IEnumerator PlayStartCooldownSoundThreaded()
 	{
-		startCooldownSound.audio.volume = sfxVolume;
-		startCooldownSound.audio.Play();
+		if (SFXPlaying)
+		{
+			startCooldownSound.audio.volume = sfxVolume;
+			startCooldownSound.audio.Play();
+		}
 		yield return 0;
 	}
 
 	public IEnumerator PlayLastStartCooldownSoundThreaded()
 	{
-		lastStartCooldownSound.audio.volume = sfxVolume;
-		lastStartCooldownSound.audio.Play();
+		if (SFXPlaying)
+		{
+			lastStartCooldownSound.audio.volume = sfxVolume;
+			lastStartCooldownSound.audio.Play();
+		}
 		yield return 0;
 	}
 

@@ -23,8 +23,11 @@ public class TriggerWeatherEffect : MonoBehaviour
 		}
 
 
-		snowFXRacer = GameObject.Find(snowFXRacerName).GetComponent<ParticleSystem>();
-		snowFXFlyer = GameObject.Find(snowFXFlyerName).GetComponent<ParticleSystem>();
+		// A scene without the snow objects leaves them null; the checks below then skip them.
+		GameObject snowFX = GameObject.Find(snowFXRacerName);
+		if(snowFX) snowFXRacer = snowFX.GetComponent<ParticleSystem>();
+		snowFX = GameObject.Find(snowFXFlyerName);
+		if(snowFX) snowFXFlyer = snowFX.GetComponent<ParticleSystem>();
 
 		// Second and Third championship race or Track 7, 8 or 9 need to start with snow
 		if((GameManager.Instance.ChampionshipID == 3 && GameManager.Instance.ModeID == 1)

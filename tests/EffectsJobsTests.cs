@@ -142,6 +142,14 @@ public class EffectsJobsTests : World
 			Vector3 dot = GameObject.Find(racer.name + " DOT").transform.position;
 			Assert.Equal(new Vector3(racer.transform.position.x, racer == kart ? 280f : 264f, racer.transform.position.z), dot);
 		}
+		// A minimap without avatar pictures still moves a dot over each AI racer.
+		MiniMapDot bare = Scenes.Node("BareMinimap").AddComponent<MiniMapDot>();
+		bare.m_AiDot = Scenes.Prefab(Scenes.ModelPrefab("AiDot"));
+		bare.AvatarRaceDot = new Texture[0];
+		Scenes.Show(bare.gameObject);
+		Player.Step();
+		bare.gameObject.SetActiveRecursively(true);
+		Player.Step();
 		// The HUD's mode, set once the fly-over has ended: the cup race's power-up slot, minimap and title.
 		CheckRaceMode mode = GameManager.Instance.RaceHUD.transform.parent.GetComponent<CheckRaceMode>();
 		Assert.True(mode.powerup.active);
@@ -209,6 +217,9 @@ public class EffectsJobsTests : World
 		life.UpdateDisplay(0.75f, "75%");
 		Assert.Equal(0.75f, slider.sliderValue);
 		Assert.Equal("75%", life.TextLabel.text);
+		// A scene without the snow objects starts its weather trigger quietly.
+		new GameObject("NoSnow").AddComponent<TriggerWeatherEffect>();
+		Player.Step();
 		// No snow at the start of cup 1; a snow trigger the kart drives through starts it; tracks 7 to 9 start with it.
 		ParticleSystem snowRacer = new GameObject("FX_Snow_Racer").AddComponent<ParticleSystem>();
 		ParticleSystem snowFlyer = new GameObject("FX_Snow_Flyer").AddComponent<ParticleSystem>();

@@ -171,9 +171,9 @@ public class MenuJobsTests : World
 		Player.Step();
 		panel.musicSprites[2].SendMessage("OnMouseOver");
 		panel.sfxSprites[4].SendMessage("OnMouseOver");
-		Assert.Equal(new[] { 0.5f, 0.5f, 0.8f }, new[] { SoundManager.Instance.GetMusicVolume(), SoundManager.Instance.audio.volume, SoundManager.Instance.GetSFXVolume() });
+		Assert.Equal(new[] { 0.5f, 0.5f, 1f }, new[] { SoundManager.Instance.GetMusicVolume(), SoundManager.Instance.audio.volume, SoundManager.Instance.GetSFXVolume() });
 		Assert.Equal("SR_MusicFill SR_MusicFill SR_MusicFill_Empty SR_MusicFill_Empty SR_MusicFill_Empty", string.Join(" ", panel.musicSprites.Select(sprite => sprite.spriteName)));
-		Assert.Equal(new[] { "0", "0.5", "0.8", "True" }, new[] { "quality", "music", "sfx", "fullscreen" }.Select(PlayerPrefs.GetString));
+		Assert.Equal(new[] { "0", "0.5", "1", "True" }, new[] { "quality", "music", "sfx", "fullscreen" }.Select(PlayerPrefs.GetString));
 		options.applyValue();
 		Hands.Click(options.QualityCheckBox[2].gameObject);
 		options.FullscreenToggle(false);
@@ -183,11 +183,12 @@ public class MenuJobsTests : World
 		Assert.Equal(0, QualitySettings.GetQualityLevel());
 		Assert.Equal(new[] { true, false, false }, options.QualityCheckBox.Select(box => box.isChecked));
 		Assert.True(Screen.fullScreen);
-		Assert.Equal(new[] { 0.5f, 0.8f }, new[] { SoundManager.Instance.GetMusicVolume(), SoundManager.Instance.GetSFXVolume() });
-		Assert.Equal(new[] { "0", "0.5", "0.8", "True" }, new[] { "quality", "music", "sfx", "fullscreen" }.Select(PlayerPrefs.GetString));
+		Assert.Equal(new[] { 0.5f, 1f }, new[] { SoundManager.Instance.GetMusicVolume(), SoundManager.Instance.GetSFXVolume() });
+		Assert.Equal(new[] { "0", "0.5", "1", "True" }, new[] { "quality", "music", "sfx", "fullscreen" }.Select(PlayerPrefs.GetString));
 		Player.MouseUp(0);
 		Restart();
 		Assert.Equal(new[] { true, false, false }, Find<MenuOptions>().QualityCheckBox.Select(box => box.isChecked));
+		Assert.All(Find<OptionPanel>().sfxSprites, sprite => Assert.Equal("SR_MusicFill", sprite.spriteName));
 	}
 
 	[Fact]

@@ -67,6 +67,29 @@ public class MenuRulesTests : World
 	}
 
 	[Fact]
+	public void AMissingTextOrAKeyNameThatIsNoKeyCodeLeavesTheRestLoaded()
+	{
+		string url = Language.webURL, data = Path.Combine(Prefs, "data") + "/";
+		try
+		{
+			Directory.CreateDirectory(data + "strings");
+			File.WriteAllText(data + Language.stringsURL, File.ReadAllText(url + Language.stringsURL).Replace("\"txtLap\"", "\"gone\""));
+			File.WriteAllText(data + Language.settingsURL, File.ReadAllText(url + Language.settingsURL).Replace("<key>Space</key>", "<key>Spacebar</key>"));
+			GameManager.powerUpKey = KeyCode.Space;
+			GameManager.pauseKey = KeyCode.None;
+			Language.webURL = data;
+			BootToMainMenu();
+			Assert.Equal(string.Empty, Language.Get(Language.LanguageText.txtLap));
+			Assert.Equal("GRAND PRIX", GameObject.Find("Btn Championship").GetComponentInChildren<UILabel>().text);
+			Assert.Equal(new[] { KeyCode.Space, KeyCode.P }, new[] { GameManager.powerUpKey, GameManager.pauseKey });
+		}
+		finally
+		{
+			Language.webURL = url;
+		}
+	}
+
+	[Fact]
 	public void MissingDataFilesLeaveTextsEmptyAndEnglishFallbacksShow()
 	{
 		string url = Language.webURL;

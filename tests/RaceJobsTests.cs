@@ -70,6 +70,9 @@ public class RaceJobsTests : World
 		SavedCup(1, 2, 2, 12, 15, 30, 7);
 		BootToMainMenu();
 		Hands.Click("Btn Resume");
+		// Until the first ranking the player's position is its start slot.
+		Assert.True(Player.RunUntil(() => PlayerKart != null, 30f));
+		Assert.Equal(2, GameManager.Instance.PlayerPosition);
 		WaitForRaceBuilt();
 		Assert.Equal("02", Application.loadedLevelName);
 		Dictionary<string, int> places = new Dictionary<string, int> { { "Rancis-AI", 1 }, { "TheSwizz", 2 }, { "Taffyta-AI", 3 }, { "Rumple-AI", 4 } };
@@ -290,6 +293,13 @@ public class RaceJobsTests : World
 		GameObject ai = GameObject.Find("TheSwizz-AI");
 		AIDriverController brain = ai.GetComponent<AIDriverController>();
 		RacerData player = PlayerKart.GetComponent<Racer>().RacerInfo, rival = ai.GetComponent<Racer>().RacerInfo;
+		// Banding that starts before the player kart is there takes it up once it appears.
+		GameObject playerKart = PlayerKart;
+		UnityEngine.Object.Destroy(ai.GetComponent<RubberBanding>());
+		playerKart.tag = "Untagged";
+		ai.AddComponent<RubberBanding>();
+		Player.Step(2);
+		playerKart.tag = "PlayerCar";
 		Player.RunFor(1f);
 		player.currentLap = 3;
 		rival.currentLap = 1;
@@ -413,7 +423,10 @@ public class RaceJobsTests : World
 		Assert.Equal(1, data.currentLap);
 		OnGate(kart, 0);
 		Assert.Equal(0, data.currentLap);
-		// Gate 1 lifts the kart back to the lap the game manager counts (1); the line then ends that lap.
+		// On backwards over the last gate takes no second lap; forward over the line gives the lap back, and the next lap ends there.
+		OnGate(kart, Scenes.TrackGates.Length - 1);
+		OnGate(kart, 0);
+		Assert.Equal(1, data.currentLap);
 		for (int gate = 1; gate <= Scenes.TrackGates.Length; gate++)
 		{
 			OnGate(kart, gate % Scenes.TrackGates.Length);

@@ -172,7 +172,8 @@ public class ResultsJobsTests : World
 	[Fact]
 	public void TimeTrialRunsAloneWithoutPickupsThenShowsItsLapsAndKeepsOnlyBeatenRecords()
 	{
-		RaceJobsTests.SavedCup(1, 1, 1, 0, 0, 0, 0);
+		// Saved progress on the last cup's final race: a time trial still does not end the game.
+		RaceJobsTests.SavedCup(4, 3, 1, 0, 0, 0, 0);
 		PlayerPrefs.SetFloat("Race1BestLap", 5f);
 		RaceJobsTests.RaceScenes(2);
 		BootToMainMenu();
@@ -191,14 +192,17 @@ public class ResultsJobsTests : World
 		float first = (float)laps[0], second = (float)laps[1];
 		Assert.Equal(GameManager.TimeValueToDisplay(first), post.lblTimeTrialLapTimes[0].text);
 		Assert.Equal(GameManager.TimeValueToDisplay(second), post.lblTimeTrialLapTimes[1].text);
-		Assert.Equal(GameManager.TimeValueToDisplay(Math.Min(first, second)), post.lblTTLapRecordTime.text);
-		Assert.Equal(GameManager.TimeValueToDisplay(Mathf.Floor(first) + Mathf.Floor(second)), post.lblTTRaceRecordTime.text);
+		// The record labels show the saved records: the unbeaten 5 s lap and this run's new race record.
+		Assert.Equal("0:05", post.lblTTLapRecordTime.text);
+		Assert.Equal(GameManager.TimeValueToDisplay(first + second), post.lblTTRaceRecordTime.text);
 		Assert.Equal(5f, (float)GameManager.Instance.PlayerInfo.BestLap[0]);
 		Assert.Equal(first + second, PlayerPrefs.GetFloat("Race1BestTime"), 3);
 		Assert.Empty(Player.Errors);
 		post.LoadTimeTrial();
 		Assert.True(Player.RunUntil(() => Application.loadedLevelName == Scenes.RaceScenes[0], 2f));
 		Assert.False(GameManager.Instance.ReverseTrack);
+		Player.RunFor(1f);
+		Assert.DoesNotContain(Player.ExternalCalls, call => call.Contains("endGame"));
 	}
 
 	[Fact]

@@ -93,13 +93,15 @@ public class SelectionJobsTests : World
 
 		GameObject bestTimes = Scenes.Node("BestTimes");
 		ChampionshipBestTimes times = bestTimes.AddComponent<ChampionshipBestTimes>();
-		times.ChampionshipID = 1;
+		// Cup 4's best laps are its three races, the last three slots.
+		times.ChampionshipID = 4;
+		GameManager.Instance.PlayerInfo.BestLap[9] = 90f;
 		times.Race1BestLap = Scenes.Label("Race1", bestTimes);
 		times.Race2BestLap = Scenes.Label("Race2", bestTimes);
 		times.Race3BestLap = Scenes.Label("Race3", bestTimes);
 		times.Race4BestLap = Scenes.Label("Race4", bestTimes);
 		Scenes.Show(bestTimes);
-		Assert.Equal("1:15", times.Race1BestLap.text);
+		Assert.Equal("1:30", times.Race1BestLap.text);
 
 		Hands.Click(cups.ButtonRace[1].gameObject);
 		Assert.Equal(2, FsmInt("ChampionshipID"));
